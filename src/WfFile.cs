@@ -27,6 +27,7 @@ public partial class WfFile : AFileBase {
     // The read moves the native position, so the position is saved and restored afterward. Callers
     // see ReadAll as side-effect free.
     int current_pos = Tell();
+    Seek( 0, true );
     byte[] file_data = new byte[GetSize()];
     unsafe {
       // Pins the array so the garbage collector cannot move it while native code writes into it. A

@@ -1,0 +1,10 @@
+/// <summary>
+/// Created and bound with the other wrappers. Nothing in this project calls it, so it binds nothing.
+/// </summary>
+public class DLLKagTagSupport : DLLClass {
+  public DLLKagTagSupport() {
+  }
+
+  public override void ConnectFunction( BaseDllPack dll ) {
+  }
+}
