@@ -93,9 +93,10 @@ EXPORT void DLL_FileSystem_DeleteFileSystem(FileSystem** data) {
 EXPORT int DLL_FileSystem_IsValid(FileSystem** data) { return *data != nullptr; }
 
 EXPORT int DLL_FileSystem_SetBaseDirectory(FileSystem** data, const char* path) {
+  std::string folder = Resolve(*data, path);
   std::error_code error;
-  if (!fs::is_directory(Resolve(*data, path), error)) return 0;
-  (*data)->base = Resolve(*data, path);
+  if (!fs::is_directory(folder, error)) return 0;
+  (*data)->base = folder;
   return 1;
 }
 
