@@ -70,14 +70,14 @@ public class ColorEdit
 			}
 
 			/// <summary>
-			/// Brightness 255 maps to native 0. Contrast 0 maps to native -100.
+			/// Brightness 255 maps to native 0. Contrast 100 maps to native 0.
 			/// </summary>
 			public void SetDefault()
 			{
 				hue			= 0;
 				sat			= 0;
 				brightness	= 255;
-				contrast	= 0;
+				contrast	= 100;
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -173,13 +174,13 @@ public class CsvParser : ACsvParser
             return Vector3.zero;
         }
 
-        // A cell such as "1,2.5,0" gives (1, 2.5, 0). float.Parse uses the current culture and
-        // throws on text that is not a number.
+        // A cell such as "1,2.5,0" gives (1, 2.5, 0), whatever the culture. float.Parse throws on
+        // text that is not a number.
         string[] parms = str.Split(separator);
 
         NDebug.Assert(parms.Length == 3, "Vector3形式ではありません");
 
-        return new Vector3(float.Parse(parms[0]), float.Parse(parms[1]), float.Parse(parms[2]));
+        return new Vector3(float.Parse(parms[0], CultureInfo.InvariantCulture), float.Parse(parms[1], CultureInfo.InvariantCulture), float.Parse(parms[2], CultureInfo.InvariantCulture));
     }
 
     override public bool IsCellToExistData( int cell_x, int cell_y )

@@ -150,7 +150,10 @@ public class AnmParse : IDisposable
 			return ;
 		}
 		
-		dll_anm_parse_.Delete( ref data_ );
+		if (dll_anm_parse_ != null)
+		{
+			dll_anm_parse_.Delete( ref data_ );
+		}
 
 		dll_            = null;
 		dll_anm_parse_  = null;

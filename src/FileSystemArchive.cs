@@ -58,7 +58,9 @@ public partial class FileSystemArchive : AFileSystemBase {
       return;
     }
     // After this, dll_ is null, and every other member dereferences it.
-    dll_.call.file_system.DeleteFileSystem( ref file_system_ );
+    if (dll_ != null) {
+      dll_.call.file_system.DeleteFileSystem( ref file_system_ );
+    }
     dll_ = null;
     is_disposed_ = true;
   }

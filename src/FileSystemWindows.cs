@@ -57,7 +57,9 @@ public partial class FileSystemWindows : AFileSystemBase {
     }
     // Releases the native system and drops both references, so no later call can reach the
     // released state.
-    file_system_.DeleteFileSystem( ref data_ );
+    if (file_system_ != null) {
+      file_system_.DeleteFileSystem( ref data_ );
+    }
     dll_ = null;
     file_system_ = null;
     is_disposed_ = true;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 /// <summary>
@@ -38,7 +39,9 @@ public class MenuParse : IDisposable {
     if (is_disposed_) {
       return;
     }
-    dll_menu_parse_.Delete( ref data_ );
+    if (dll_menu_parse_ != null) {
+      dll_menu_parse_.Delete( ref data_ );
+    }
     dll_ = null;
     dll_menu_parse_ = null;
     is_disposed_ = true;
@@ -119,9 +122,9 @@ public class MenuParse : IDisposable {
   }
   public float GetPriority() {
     string text = Marshal.PtrToStringAnsi( dll_menu_parse_.GetPriorityText( ref data_ ) );
-    // Missing or empty text counts as priority 0. float.Parse uses the current culture: "1.5"
-    // gives 1.5 where '.' is the decimal separator, and malformed text throws FormatException.
-    return (string.IsNullOrEmpty( text )) ? 0 : float.Parse( text );
+    // Missing or empty text counts as priority 0. "1.5" gives 1.5 whatever the culture, and
+    // malformed text throws FormatException.
+    return (string.IsNullOrEmpty( text )) ? 0 : float.Parse( text, CultureInfo.InvariantCulture );
   }
   public bool GetIsMan() {
     return dll_menu_parse_.GetIsMan( ref data_ );

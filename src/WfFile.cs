@@ -57,7 +57,9 @@ public partial class WfFile : AFileBase {
     if (is_disposed_) {
       return;
     }
-    dll_.call.file.Close( ref data_ );
+    if (dll_ != null) {
+      dll_.call.file.Close( ref data_ );
+    }
     dll_ = null;
     // Zeroing the pointer makes object_data report no file after disposal.
     data_.object_pointer = new IntPtr( 0 );

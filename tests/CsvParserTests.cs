@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -37,6 +38,18 @@ public class CsvParserTests : DllTest
 			Assert.True( csv.GetCellBool( 2, 0 ) );
 			Assert.False( csv.GetCellBool( 0, 0 ) );
 			Assert.Equal( new Vector3( 1, 2.5f, 0 ), csv.GetCellAsVector3( 3, 1 ) );
+
+			// The same where the decimal separator is a comma.
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo( "de-DE" );
+			try
+			{
+				Assert.Equal( new Vector3( 1, 2.5f, 0 ), csv.GetCellAsVector3( 3, 1 ) );
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 
 			// An empty cell, and one out of range, read as empty.
 			Assert.False( csv.IsCellToExistData( 2, 1 ) );
