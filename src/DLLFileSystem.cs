@@ -20,7 +20,7 @@ public class DLLFileSystem : DLLClass {
   // delegate
   // ====================================================================================================
 
-  public DelegateType.DLL_FileSystem_CreateWindowsSystem CreatemWindowsSystem;
+  public DelegateType.DLL_FileSystem_CreateWindowsSystem CreateWindowsSystem;
   public DelegateType.DLL_FileSystem_CreateArchiveSystem CreateArchiveSystem;
   public DelegateType.DLL_FileSystem_DeleteFileSystem DeleteFileSystem;
   public DelegateType.DLL_FileSystem_IsValid IsValid;
@@ -47,7 +47,7 @@ public class DLLFileSystem : DLLClass {
   }
 
   public override void ConnectFunction( BaseDllPack dll ) {
-    ConnectSupport( dll, out CreatemWindowsSystem );
+    ConnectSupport( dll, out CreateWindowsSystem );
     ConnectSupport( dll, out CreateArchiveSystem );
     ConnectSupport( dll, out DeleteFileSystem );
     ConnectSupport( dll, out IsValid );

@@ -16,7 +16,7 @@ public partial class FileSystemWindows : AFileSystemBase {
     file_system_ = dll_.call.file_system;
     // Creates the native folder-backed system. Folders and paths must be added before files can be
     // found.
-    file_system_.CreatemWindowsSystem( ref data_ );
+    file_system_.CreateWindowsSystem( ref data_ );
   }
 
   public override bool IsValid() {
