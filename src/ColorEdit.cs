@@ -176,9 +176,9 @@ public class ColorEdit
 	/// </summary>
 	public static void ConvertColor( ColorEdit.Status status, Texture2D src, ref Texture2D dest )
 	{
-		byte[] pixle_data = ColorEdit.GetPixelArrayNativeFromRGBA8( src );
+		byte[] pixel_data = ColorEdit.GetPixelArrayNativeFromRGBA8( src );
 
-		ConvertColor( status, pixle_data, ref dest );
+		ConvertColor( status, pixel_data, ref dest );
 	}
 	unsafe
 	public static void ConvertColor( ColorEdit.Status status, byte[] pixel_data, ref Texture2D dest )
@@ -216,9 +216,9 @@ public class ColorEdit
 
 	public static void ConvertColorRect( ColorEdit.Status status, Texture2D src, ColorEdit.Rect rect, ref Texture2D dest )
 	{
-		byte[] pixle_data = ColorEdit.GetPixelArrayNativeFromRGBA8( src );
+		byte[] pixel_data = ColorEdit.GetPixelArrayNativeFromRGBA8( src );
 
-		ConvertColorRect( status, pixle_data, rect, ref dest );
+		ConvertColorRect( status, pixel_data, rect, ref dest );
 	}
 	unsafe
 	public static void ConvertColorRect( ColorEdit.Status status, byte[] pixel_data, ColorEdit.Rect rect, ref Texture2D dest )
