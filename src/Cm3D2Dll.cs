@@ -137,7 +137,7 @@ public class Cm3D2Dll : System.IDisposable
 
 	public Cm3D2Dll()
 	{
-		StaticDll.UnitySetGraphicsDevice( (IntPtr)0, 0, 0 );
+		StaticDll.UnitySetGraphicsDevice( IntPtr.Zero, 0, 0 );
 
 		dll_list_.Add( dll_mgr_ );
 

@@ -263,7 +263,7 @@ public class PluginData : IDisposable
 		{
 			dll_plugin_data_.DeletePluginData( class_ptr_ );
 		}
-		class_ptr_ = (IntPtr)0;
+		class_ptr_ = IntPtr.Zero;
 
 		dll_plugin_data_ = null;
 

@@ -62,7 +62,7 @@ public partial class WfFile : AFileBase {
     }
     dll_ = null;
     // Zeroing the pointer makes object_data report no file after disposal.
-    data_.object_pointer = new IntPtr( 0 );
+    data_.object_pointer = IntPtr.Zero;
     is_disposed_ = true;
   }
 }
